@@ -17,6 +17,11 @@ namespace CalteDex
 
         private readonly string _authCode;
 
+        /// <summary>
+        /// The API's address, with its trailing slash, from INTENTO_API_URL.
+        /// </summary>
+        private static string ApiUrl => Environment.GetEnvironmentVariable("INTENTO_API_URL") ?? "https://api.inten.to/";
+
         public ApiClient(string authCode)
         {
             _authCode = authCode;
@@ -33,7 +38,7 @@ namespace CalteDex
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 // The status code is never checked; an error body is still parsed into
                 // TranslationResult, where Error carries it.
-                var response = await client.PostAsync("https://api.inten.to/ai/text/translate", content);
+                var response = await client.PostAsync(ApiUrl + "ai/text/translate", content);
 
                 var responseJson = await response.Content.ReadAsStringAsync();
                 // Returns null when the response body is empty.
@@ -45,7 +50,7 @@ namespace CalteDex
         {
             using (var client = CreateHttpClient())
             {
-                var response = await client.GetAsync("https://api.inten.to/ai/text/transliterate/languages");
+                var response = await client.GetAsync(ApiUrl + "ai/text/transliterate/languages");
                 var responseJson = await response.Content.ReadAsStringAsync();
                 // Expects a bare JSON array; an object-shaped error body makes deserialization
                 // throw.

@@ -85,11 +85,13 @@ namespace Garlavo.Wpf.NetCore.Configuration
         }
 
         /// <summary>
-        /// Hashes every field, while Equals ignores the key fields for some options and treats
-        /// DoubleCtrlC and custom Ctrl+C as equal; such pairs can be equal with different hashes.
+        /// Agrees with Equals: every Disabled one hashes alike, DoubleCtrlC hashes as a custom
+        /// Ctrl+C, and only a custom key hashes its fields.
         /// </summary>
         public override int GetHashCode()
         {
+            if (SelectedOption != Options.ConfiguredSecondKey)
+                return SelectedOption == Options.Disabled ? 0 : new HotkeyConfiguration() { SelectedOption = Options.ConfiguredSecondKey, SecondKey = "C", SecondKeyCtrlModifier = true }.GetHashCode();
             unchecked
             {
                 var hashCode = -586453832;

@@ -72,9 +72,9 @@ namespace Garlavo.Wpf.NetCore.Services
             // e.g. a 9999-char text takes the sync path, a 10000-char text the async one.
             bool easy = text.Length >= largeTextCriteriaNumber;
             TranslationResult result = null;
-            if (!easy)
+            try
             {
-                try
+                if (!easy)
                 {
                     var response = await intentoAiTextTranslate.FulfillAsync(text, langTo, langFrom, null, easy, false, routing: route);
                     result = castSyncResponseToTranslation(response);
@@ -83,19 +83,19 @@ namespace Garlavo.Wpf.NetCore.Services
                     if (response.Error != null)
                         throw new IntentoCallException(response.Error.Message);
                 }
-                catch(IntentoSdkException ex)
+                else
                 {
-                    // SDK exceptions from the short-text path are rethrown as IntentoCallException
-                    // so callers handle one exception type; the long-text path does not wrap them.
-                    throw new IntentoCallException(ex.Message);
+                    var response = await intentoAiTextTranslate.FulfillAsync(text, langTo, langFrom, null, true, true, routing: route);
+                    result = castAsyncResponseToTranslation(response);
+                    if (response.Error != null)
+                        throw new IntentoCallException(response.Error.Message);
                 }
-            }            
-            else
+            }
+            catch(IntentoSdkException ex)
             {
-                var response = await intentoAiTextTranslate.FulfillAsync(text, langTo, langFrom, null, true, true, routing: route);
-                result = castAsyncResponseToTranslation(response);
-                if (response.Error != null)
-                    throw new IntentoCallException(response.Error.Message);
+                // SDK exceptions from either path are rethrown as IntentoCallException so callers
+                // handle one exception type.
+                throw new IntentoCallException(ex.Message);
             }
             // An empty result list yields "" rather than null, so callers always get a string.
             return result.Results.FirstOrDefault() ?? "";

@@ -1,5 +1,4 @@
 using System;
-using IntentoSDK.APIModels;
 using Garlavo.Wpf.NetCore.Configuration;
 
 #nullable enable
