@@ -91,7 +91,8 @@ namespace Garlavo.Wpf.NetCore.Configuration
         public override int GetHashCode()
         {
             if (SelectedOption != Options.ConfiguredSecondKey)
-                return SelectedOption == Options.Disabled ? 0 : new HotkeyConfiguration() { SelectedOption = Options.ConfiguredSecondKey, SecondKey = "C", SecondKeyCtrlModifier = true }.GetHashCode();
+                return SelectedOption == Options.Disabled ? 0 : new HotkeyConfiguration()
+                    { SelectedOption = Options.ConfiguredSecondKey, SecondKey = "C", SecondKeyCtrlModifier = true }.GetHashCode();
             unchecked
             {
                 var hashCode = -586453832;
