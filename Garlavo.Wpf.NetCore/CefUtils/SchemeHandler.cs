@@ -12,35 +12,29 @@ namespace Garlavo.Wpf.NetCore.CefUtils
 
         public override CefReturnValue ProcessRequestAsync(IRequest request, ICallback callback)
         {
-            var uri = new Uri(request.Url);
-           
-            var fileName = uri.AbsolutePath;
-
-           
             // Work runs off the CEF thread; ContinueAsync below tells CEF a callback will follow.
             System.Threading.Tasks.Task.Run(() =>
             {
                 using (callback)
                 {
-                    Uri urx = new Uri(request.Url);
+                    Uri uri = new Uri(request.Url);
                     // The request is always cancelled; the page never loads, and only the fragment
                     // is used.
                     callback.Cancel();
                     // A fragment of length 2 is "#" plus one character and means sign-out rather
                     // than a key.
-                    if (urx.Fragment.Length == 2)
+                    if (uri.Fragment.Length == 2)
                     {
-                        if (LoginViewModel.LastCreated.LoggedOutCommand.CanExecute(urx.Fragment))
-                            LoginViewModel.LastCreated.LoggedOutCommand.Execute(urx.Fragment);
+                        if (LoginViewModel.LastCreated.LoggedOutCommand.CanExecute(uri.Fragment))
+                            LoginViewModel.LastCreated.LoggedOutCommand.Execute(uri.Fragment);
                         return;
                     }
                     // Skips the "#", decodes Base64 to UTF-8, then unescapes percent codes to get
                     // the key.
-                    string part = Uri.UnescapeDataString(Base64Decode(urx.Fragment.Substring(1)));
+                    string key = Uri.UnescapeDataString(Base64Decode(uri.Fragment.Substring(1)));
 
-                    var stream = ResourceHandler.GetMemoryStream(part, Encoding.UTF8);
-                    if (LoginViewModel.LastCreated.ReceivedKeyCommand.CanExecute(part))
-                        LoginViewModel.LastCreated.ReceivedKeyCommand.Execute(part);
+                    if (LoginViewModel.LastCreated.ReceivedKeyCommand.CanExecute(key))
+                        LoginViewModel.LastCreated.ReceivedKeyCommand.Execute(key);
 
                 }
             });

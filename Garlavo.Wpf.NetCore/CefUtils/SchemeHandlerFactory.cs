@@ -7,10 +7,6 @@ namespace Garlavo.Wpf.NetCore.CefUtils
     {
 		public const string SchemeName = "intento";
 
-        static SchemeHandlerFactory()
-        {
-        }
-
         public IResourceHandler Create(IBrowser browser, IFrame frame, string schemeName, IRequest request)
         {
 			var uri = new Uri(request.Url);

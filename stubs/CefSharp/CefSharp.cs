@@ -2,8 +2,6 @@
 // itself is not rebuilt: these are only the types that SchemeHandler and SchemeHandlerFactory use,
 // so that a caller can do the browser's part and hand a request to a scheme handler.
 using System;
-using System.IO;
-using System.Text;
 
 namespace CefSharp
 {
@@ -54,11 +52,6 @@ namespace CefSharp
         public virtual CefReturnValue ProcessRequestAsync(IRequest request, ICallback callback)
         {
             return CefReturnValue.Cancel;
-        }
-
-        public static MemoryStream GetMemoryStream(string text, Encoding encoding)
-        {
-            return new MemoryStream(encoding.GetBytes(text));
         }
     }
 }
