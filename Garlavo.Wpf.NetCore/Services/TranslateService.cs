@@ -28,15 +28,14 @@ namespace Garlavo.Wpf.NetCore.Services
             // enumerate it.
             if(_routingOptions==null && !string.IsNullOrEmpty(authCode))
             {                
-                intentoAiTextTranslate.Routing();
                 // Stores only the "name" of each routing entry; these names are what
                 // GetRoutesForPairAsync returns.
                 _routingOptions = (intentoAiTextTranslate.Routing() as List<object>).Select(x => (x as JObject).GetValue("name").ToString()).ToArray();
             }            
         }
-        private async Task<(string, JArray)> GetMappedPair(string srt)
+        private async Task<(string, JArray)> GetMappedPair(string routing)
         {
-            return (srt, (await intentoAiTextTranslate.PairsAsync(srt) as JObject).GetValue("pairs") as JArray);
+            return (routing, (await intentoAiTextTranslate.PairsAsync(routing) as JObject).GetValue("pairs") as JArray);
         }
         /// <summary>
         /// Використовує Intento API v2 для підбору можливих роутингів перекладу на основі доступних мов зарахованих провайдерів
@@ -70,13 +69,13 @@ namespace Garlavo.Wpf.NetCore.Services
         {
             // Texts of at least largeTextCriteriaNumber characters (10000) go to the async branch;
             // e.g. a 9999-char text takes the sync path, a 10000-char text the async one.
-            bool easy = text.Length >= largeTextCriteriaNumber;
+            bool isLargeText = text.Length >= largeTextCriteriaNumber;
             TranslationResult result = null;
             try
             {
-                if (!easy)
+                if (!isLargeText)
                 {
-                    var response = await intentoAiTextTranslate.FulfillAsync(text, langTo, langFrom, null, easy, false, routing: route);
+                    var response = await intentoAiTextTranslate.FulfillAsync(text, langTo, langFrom, null, isLargeText, false, routing: route);
                     result = castSyncResponseToTranslation(response);
                     // The result is built before the error check, so a response carrying an error
                     // still throws rather than returning partial text.
