@@ -23,11 +23,11 @@ namespace Garlavo.Wpf.NetCore.Tests
     /// Runs against the API stand-in, started once on a free loopback port; each test has stored
     /// settings of its own.
     /// </summary>
-    public class JobTests
+    public class TranslatorTests
     {
         private const string Key = "key/with spaces";
 
-        static JobTests()
+        static TranslatorTests()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -37,7 +37,7 @@ namespace Garlavo.Wpf.NetCore.Tests
             Environment.SetEnvironmentVariable("INTENTO_API_URL", prefix);
         }
 
-        public JobTests()
+        public TranslatorTests()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
             TranslationServiceFactory.Reset();
